@@ -1748,7 +1748,8 @@ namespace EdidTool
             }
 
             // Unclaimed slots get the not-connected text in the current language and LockStatus
-            // None; LockButton_Click matches this exact text to refuse them.
+            // Disconnect, which paints that text in black; LockButton_Click matches this exact
+            // text to refuse them.
             for (int k = 0; k < userControlsList.Count; k++)
             {
                 if (!userControlsList[k].connected)
@@ -1761,7 +1762,7 @@ namespace EdidTool
                     {
                         userControlsList[k].Resolution = "NoSignal";
                     }
-                    userControlsList[k].LockStatus = LockStatus.None;
+                    userControlsList[k].LockStatus = LockStatus.Disconnect;
                 }
             }
 
