@@ -37,25 +37,28 @@ namespace EdidTool.Tests
         [Fact]
         public void Indicator_paints_white_while_entered_and_gray_otherwise()
         {
-            var light = new global::Banner.dark_light();
-            Func<int> paint = () =>
+            Gui.Run(() =>
             {
-                using (var bitmap = new Bitmap(10, 5))
+                var light = new global::Banner.dark_light();
+                Func<int> paint = () =>
                 {
-                    using (Graphics g = Graphics.FromImage(bitmap))
+                    using (var bitmap = new Bitmap(10, 5))
                     {
-                        Gui.Raise(light, "OnPaint", new PaintEventArgs(g, new Rectangle(0, 0, 10, 5)));
+                        using (Graphics g = Graphics.FromImage(bitmap))
+                        {
+                            Gui.Raise(light, "OnPaint", new PaintEventArgs(g, new Rectangle(0, 0, 10, 5)));
+                        }
+                        return bitmap.GetPixel(5, 2).ToArgb();
                     }
-                    return bitmap.GetPixel(5, 2).ToArgb();
-                }
-            };
+                };
 
-            light.IsEnter = true;
-            Assert.Equal(Color.White.ToArgb(), paint());
-            Gui.Raise(light, "OnMouseLeave");
-            Assert.Equal(Color.Gray.ToArgb(), paint());
-            Gui.Raise(light, "OnMouseEnter");
-            Assert.Equal(Color.White.ToArgb(), paint());
+                light.IsEnter = true;
+                Assert.Equal(Color.White.ToArgb(), paint());
+                Gui.Raise(light, "OnMouseLeave");
+                Assert.Equal(Color.Gray.ToArgb(), paint());
+                Gui.Raise(light, "OnMouseEnter");
+                Assert.Equal(Color.White.ToArgb(), paint());
+            });
         }
     }
 }

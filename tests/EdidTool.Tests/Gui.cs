@@ -1,8 +1,9 @@
 /*
- * Test helpers: each test runs on a fresh UI thread in a sandbox of its own (working folder, EDID
+ * Test helpers: each test runs on the UI thread in a sandbox of its own (working folder, EDID
  * state folder, GPU setting, no trial start in the registry); Dialogs answers the modal windows
  * that the program opens, recording and closing every message box.
  */
+using System.Collections.Concurrent;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
 using EdidTool;
@@ -22,6 +23,7 @@ namespace EdidTool.Tests
             Assert.StartsWith("/tmp/edidtool-tests-home", Environment.GetFolderPath(Environment.SpecialFolder.Personal));
             Directory.CreateDirectory(Dir);
             Environment.CurrentDirectory = Dir;
+            LogHelper.Instance.dispose(); // the log opens again here
             Environment.SetEnvironmentVariable("NVAPI_STUB_STATE", State);
             Environment.SetEnvironmentVariable("NVAPI_GPUS", gpus);
             Registry.CurrentUser.DeleteSubKeyTree(@"Software\SuperEDID", false);
@@ -38,18 +40,41 @@ namespace EdidTool.Tests
 
     internal static class Gui
     {
-        /// <summary>Runs the body on a new UI thread and rethrows what it throws.</summary>
+        /// <summary>
+        /// One UI thread for all tests, as the program has: Mono marshals async continuations to
+        /// the first thread that used Windows Forms.
+        /// </summary>
+        private static readonly BlockingCollection<Action> work = StartUiThread();
+
+        private static BlockingCollection<Action> StartUiThread()
+        {
+            var queue = new BlockingCollection<Action>();
+            var thread = new Thread(() =>
+            {
+                foreach (Action action in queue.GetConsumingEnumerable()) action();
+            });
+            thread.IsBackground = true;
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            return queue;
+        }
+
+        /// <summary>Runs the body on the UI thread, then closes the windows it left open, and rethrows what it throws.</summary>
         public static void Run(Action body)
         {
             Exception error = null;
-            var thread = new Thread(() =>
+            var done = new ManualResetEventSlim();
+            work.Add(() =>
             {
                 try { body(); }
                 catch (Exception e) { error = e; }
+                finally
+                {
+                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => !(f is MonitorInfo)).ToList()) f.Close();
+                    done.Set();
+                }
             });
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
-            Assert.True(thread.Join(TimeSpan.FromSeconds(90)), "the test's UI thread did not end");
+            Assert.True(done.Wait(TimeSpan.FromSeconds(90)), "the test's UI work did not end");
             if (error != null) ExceptionDispatchInfo.Capture(error).Throw();
         }
 
