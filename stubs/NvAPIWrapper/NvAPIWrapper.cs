@@ -3,8 +3,8 @@
  * had here. Only the members this project calls are present.
  *
  * GPUs come from the setting NVAPI_GPUS, "Name=0,1;Other name=2": each GPU by its full name with
- * the indices in Screen.AllScreens of the screens it drives. Unset, one professional GPU drives
- * every screen. Every driven screen is an active, available and connected display whose scan-out
+ * the indices in Screen.AllScreens of the screens it drives; empty, Initialize fails as it does
+ * without an NVIDIA GPU. Unset, one professional GPU drives every screen. Every driven screen is an active, available and connected display whose scan-out
  * size is the screen's size. EDID overrides are files "<display id>.edid" in one state folder,
  * NVAPI_STUB_STATE, else "nvapi-stub" in the temp folder; the lockEdid stand-in reads the same
  * folder.
@@ -39,6 +39,11 @@ namespace NvAPIWrapper
                 string name = eq < 0 ? entry : entry.Substring(0, eq);
                 string indices = eq < 0 ? "" : entry.Substring(eq + 1);
                 list.Add(new PhysicalGPU(name.Trim(), indices.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(s => int.Parse(s.Trim()))));
+            }
+            if (list.Count == 0)
+            {
+                // As the driver does on a machine without an NVIDIA GPU.
+                throw new InvalidOperationException("NVAPI_NVIDIA_DEVICE_NOT_FOUND");
             }
             gpus = list.ToArray();
         }

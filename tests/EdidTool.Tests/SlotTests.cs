@@ -132,8 +132,9 @@ namespace EdidTool.Tests
             });
             Gui.Run(() =>
             {
-                new Sandbox("NVIDIA RTX A4000=");
+                new Sandbox(";"); // no NVIDIA GPU at all
                 Form1 form = Gui.Start();
+                Assert.Empty(Gui.Get<UIComboBox>(form, "comboBox").Items);
                 string none = "支持英伟达专业显卡,没有找到英伟达显卡显示器";
                 Assert.Equal(new[] { none }, Click(form, Gui.Get<UIButton>(form, "alllock_btn")));
                 Assert.Equal(new[] { none }, Click(form, Gui.Get<UIButton>(form, "allunlock_btn")));
