@@ -1,9 +1,11 @@
 /*
- * Appends time-stamped lines to log.txt in the working directory. Write may be called from any
- * thread; one lock keeps lines whole. dispose closes the file, and a later Write opens it again.
+ * Appends time-stamped lines, with the source file that wrote them, to log.txt in the working
+ * directory. Write may be called from any thread; one lock keeps lines whole. dispose closes the
+ * file, and a later Write opens it again.
  */
 using System;
 using System.IO;
+using System.Runtime.CompilerServices;
 using System.Text;
 
 namespace EdidTool
@@ -23,12 +25,12 @@ namespace EdidTool
         /// <summary>
         /// Failures to write are ignored, so logging never stops the caller.
         /// </summary>
-        public void Write(string content)
+        public void Write(string content, [CallerFilePath] string source = "")
         {
             LogItem item = new LogItem()
             {
                 time = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff"),
-                module = Thread.CurrentThread.ManagedThreadId.ToString(),
+                module = Path.GetFileNameWithoutExtension(source),
                 content = content
             };
 

@@ -48,6 +48,8 @@ namespace EdidTool.Tests
 
         private static BlockingCollection<Action> StartUiThread()
         {
+            // Each closed main window leaves its 30 s rebuild worker asleep on a pool thread.
+            ThreadPool.SetMinThreads(64, 64);
             var queue = new BlockingCollection<Action>();
             var thread = new Thread(() =>
             {

@@ -149,6 +149,7 @@ namespace EdidTool.Tests
                 var box = new Sandbox();
                 Form1 form = Gui.Start();
                 disport slot = Gui.Slots(form)[1];
+                Gui.Pump(600); // the poll is running
                 Directory.CreateDirectory(box.State);
                 File.WriteAllBytes(Override(box, form, slot), new byte[128]);
                 Gui.Until(() => slot.LockStatus == LockStatus.Lock && slot.lockButton.Text == "解锁", 1000);
