@@ -52,9 +52,10 @@ namespace EdidTool.Tests
             return true;
         };
 
-        private static Func<Form, bool> Language(string button, bool english) => f =>
+        private static Func<Form, bool> Language(string button, bool english, List<string> titles) => f =>
         {
             if (!(f is FormLang)) return false;
+            titles.Add(f.Text);
             Gui.Find<RadioButton>(f, english ? "radioButton2" : "radioButton1").Checked = true;
             Gui.Find<UISymbolButton>(f, button).PerformClick();
             return true;
@@ -68,7 +69,8 @@ namespace EdidTool.Tests
                 new Sandbox();
                 Form1 form = Gui.Start();
                 Panel lang = Gui.Get<Panel>(form, "panel_lang");
-                using (var dialogs = new Dialogs(form, Password("PASSWORD_PLACEHOLDER"), Language("uiSymbolButton1", true)))
+                var titles = new List<string>();
+                using (var dialogs = new Dialogs(form, Password("PASSWORD_PLACEHOLDER"), Language("uiSymbolButton1", true, titles)))
                 {
                     Gui.Raise(lang, "OnClick");
                     dialogs.Settle();
@@ -76,7 +78,7 @@ namespace EdidTool.Tests
                 }
                 Assert.Equal(1, CfgFileSettinsUtils.getCfg().Lang);
                 Assert.Equal("All Lock", Gui.Get<UIButton>(form, "alllock_btn").Text);
-                using (var dialogs = new Dialogs(form, Password("PASSWORD_PLACEHOLDER"), Language("uiSymbolButton2", false)))
+                using (var dialogs = new Dialogs(form, Password("PASSWORD_PLACEHOLDER"), Language("uiSymbolButton2", false, titles)))
                 {
                     Gui.Raise(lang, "OnClick");
                     dialogs.Settle();
@@ -84,6 +86,7 @@ namespace EdidTool.Tests
                 }
                 Assert.Equal(1, CfgFileSettinsUtils.getCfg().Lang);
                 Assert.Equal("All Lock", Gui.Get<UIButton>(form, "alllock_btn").Text);
+                Assert.Equal(new[] { "语言", "Language" }, titles);
                 form.Close();
             });
         }
