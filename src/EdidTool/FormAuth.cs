@@ -57,7 +57,7 @@ namespace EdidTool
                 this.buttonActivate.Text = "Activate";
             }
 
-            this.textBoxCode.Text = Marshal.PtrToStringAnsi(Native.get_code());
+            this.textBoxCode.Text = MachineCode();
         }
 
         private async void buttonActivate_Click(object sender, EventArgs e)
@@ -72,7 +72,7 @@ namespace EdidTool
 
             this.buttonActivate.Enabled = false;
             bool verified = key.Contains("-")
-                ? VerifyLocalLicenseKey(key, Marshal.PtrToStringAnsi(Native.get_code()))
+                ? VerifyLocalLicenseKey(key, MachineCode())
                 : await TryNetworkAutoLoginStatic(key);
             this.buttonActivate.Enabled = true;
 
@@ -89,6 +89,11 @@ namespace EdidTool
             this.DialogResult = DialogResult.OK;
         }
 
+        private static string MachineCode()
+        {
+            return Marshal.PtrToStringAnsi(Native.get_code());
+        }
+
         /// <summary>
         /// Asks the licence library whether the key is valid for this machine code.
         /// </summary>
@@ -103,7 +108,7 @@ namespace EdidTool
         /// </summary>
         public static async Task<bool> TryNetworkAutoLoginStatic(string key)
         {
-            string request = JsonConvert.SerializeObject(new { card = key, machine_code = Marshal.PtrToStringAnsi(Native.get_code()) });
+            string request = JsonConvert.SerializeObject(new { card = key, machine_code = MachineCode() });
             string reply = await Task.Run(() => HttpUtils.HttpsPost(license_url, request, 10000));
             if (string.IsNullOrEmpty(reply))
             {
