@@ -1,6 +1,7 @@
 /*
  * State of one slot's monitor: None for a slot with no NVIDIA monitor (or an unknown state),
- * Disconnect, Lock when its EDID override is in place, Unlock when it is not.
+ * Disconnect for a slot with no monitor, Lock when its EDID override is in place, Unlock when it
+ * is not.
  */
 namespace EdidTool
 {
