@@ -26,11 +26,14 @@ namespace EdidTool.Tests
             LogHelper.Instance.dispose(); // the log opens again here
             Environment.SetEnvironmentVariable("NVAPI_STUB_STATE", State);
             Environment.SetEnvironmentVariable("NVAPI_GPUS", gpus);
-            Registry.CurrentUser.DeleteSubKeyTree(@"Software\SuperEDID", false);
+            Registry.CurrentUser.DeleteSubKeyTree(TrialKey, false);
             Form1.IsActivated = false;
         }
 
         public string State => Path.Combine(Dir, "nvapi");
+
+        private static readonly string TrialKey = (string)typeof(RegistryTrialHelper)
+            .GetField("REG_KEY_PATH", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 
         public static void StartTrial(double minutesAgo)
         {
