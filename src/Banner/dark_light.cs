@@ -75,22 +75,22 @@ namespace Banner
             var w = this.Width / 2;
             var h = this.Height / 2;
 
-            var roundrect = new GraphicsPath();
+            using var roundrect = new GraphicsPath();
 
             if (isEnter)
             {
                 var rectangle2 = new Rectangle(0, 0, 10, 5);
-                var pen_gray = new Pen(Color.White, 1);
+                using var pen_gray = new Pen(Color.White, 1);
                 g.DrawRectangle(pen_gray, rectangle2);
-                var olidbrush = new System.Drawing.SolidBrush(Color.White);
+                using var olidbrush = new System.Drawing.SolidBrush(Color.White);
                 g.FillRectangle(olidbrush, rectangle2);
             }
             else
             {
                 var rectangle2 = new Rectangle(0, 0, 10, 5);
-                var pen_gray = new Pen(Color.Gray, 1);
+                using var pen_gray = new Pen(Color.Gray, 1);
                 g.DrawRectangle(pen_gray, rectangle2);
-                var olidbrush = new System.Drawing.SolidBrush(Color.Gray);
+                using var olidbrush = new System.Drawing.SolidBrush(Color.Gray);
                 g.FillRectangle(olidbrush, rectangle2);
             }
 
