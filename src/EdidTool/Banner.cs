@@ -25,8 +25,8 @@ namespace EdidTool
         /// </summary>
         private int currentImageIndex;
         /// <summary>
-        /// Filled by the worker thread and read by the timer. An entry is added only together with
-        /// its link in urls, so the two lists keep the same order.
+        /// Filled by the worker thread and read by the timer, each under a lock on images. An entry
+        /// is added only together with its link in urls, so the two lists keep the same order.
         /// </summary>
         private List<Image> images = new List<Image>();
         private List<string> urls = new List<string>();
@@ -73,8 +73,11 @@ namespace EdidTool
                 uri = "https://www.brivato.com/ad_en.txt";
             }
 
-            images.Clear();
-            urls.Clear();
+            lock (images)
+            {
+                images.Clear();
+                urls.Clear();
+            }
 
             try
             {
@@ -108,8 +111,11 @@ namespace EdidTool
                             Image img = DownloadImageFromUrl(imageUrl);
                             if (img != null)
                             {
-                                images.Add(img);
-                                urls.Add(linkUrl);
+                                lock (images)
+                                {
+                                    images.Add(img);
+                                    urls.Add(linkUrl);
+                                }
                             }
                         }
                         catch (Exception ex)
@@ -129,8 +135,9 @@ namespace EdidTool
 
         /// <summary>
         /// Reads the whole response into memory and rewinds to the start so decoding begins at the
-        /// first byte. The request uses a 10 second timeout, and any network or decoding failure is
-        /// logged and returns null.
+        /// first byte. The memory stream stays open, as the image reads from it while it lives. The
+        /// request uses a 10 second timeout, and any network or decoding failure is logged and
+        /// returns null.
         /// </summary>
         private Image DownloadImageFromUrl(string imageUrl)
         {
@@ -142,8 +149,8 @@ namespace EdidTool
 
                 using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
                 using (Stream stream = response.GetResponseStream())
-                using (MemoryStream ms = new MemoryStream())
                 {
+                    MemoryStream ms = new MemoryStream();
                     stream.CopyTo(ms);
                     ms.Seek(0, SeekOrigin.Begin);
                     return Image.FromStream(ms);
@@ -217,37 +224,40 @@ namespace EdidTool
         /// </summary>
         private void Timer1_Tick(object sender, EventArgs e)
         {
-            //获取广告。
-            if (images.Count == 0)
+            lock (images)
             {
-                images.Add(local_image);
-                if (urls.Count == 0)
+                //获取广告。
+                if (images.Count == 0)
                 {
-                    urls.Add("https://www.torroza.cn");
+                    images.Add(local_image);
+                    if (urls.Count == 0)
+                    {
+                        urls.Add("https://www.torroza.cn");
+                    }
                 }
-            }
 
-            //防止出错。
-            if (currentImageIndex >= images.Count)
-            {
-                // Reached when the worker has cleared and refilled the lists with fewer entries
-                // than the index had reached.
-                currentImageIndex = 0;
-            }
+                //防止出错。
+                if (currentImageIndex >= images.Count)
+                {
+                    // Reached when the worker has cleared and refilled the lists with fewer entries
+                    // than the index had reached.
+                    currentImageIndex = 0;
+                }
 
-            // If the link is missing or the image is null, the previous picture stays on screen,
-            // but the index still advances below.
-            if (currentImageIndex < images.Count && currentImageIndex < urls.Count && images[currentImageIndex] != null)
-            {
-                pictureBox1.Tag = urls[currentImageIndex];
-                pictureBox1.Image = images[currentImageIndex];
+                // If the link is missing or the image is null, the previous picture stays on screen,
+                // but the index still advances below.
+                if (currentImageIndex < images.Count && currentImageIndex < urls.Count && images[currentImageIndex] != null)
+                {
+                    pictureBox1.Tag = urls[currentImageIndex];
+                    pictureBox1.Image = images[currentImageIndex];
+                }
+                if (currentImageIndex == images.Count - 1)
+                {
+                    currentImageIndex = 0;
+                }
+                else
+                    currentImageIndex++;
             }
-            if (currentImageIndex == images.Count - 1)
-            {
-                currentImageIndex = 0;
-            }
-            else
-                currentImageIndex++;
         }
 
         /// <summary>

@@ -981,15 +981,17 @@ namespace EdidTool
 
         }
         /// <summary>
-        /// Rebuilds everything from scratch: clears panel7 and the list, creates dispay_count new
-        /// slots in two rows, wires their buttons with the slot's list index in Tag, applies the
-        /// language, re-places the all-screen buttons and finally calls search to fill the slots.
+        /// Rebuilds everything from scratch: disposes the old slots, clears panel7 and the list,
+        /// creates dispay_count new slots in two rows, wires their buttons with the slot's list
+        /// index in Tag, applies the language, re-places the all-screen buttons and finally calls
+        /// search to fill the slots.
         /// Any slot state that search doesn't re-read is lost on every call.
         /// </summary>
         private void update()
         {
 
             //清空自定义控件
+            foreach (disport old in userControlsList) old.Dispose();
             panel7.Controls.Clear();
             int index = 0;
             userControlsList.Clear();
@@ -1412,6 +1414,7 @@ namespace EdidTool
 
             // Walks display indices; the inner loop finds the slot pointing at each display, and a
             // display with no slot is skipped.
+            bool failed = false;
             for (int i = 0; i < displays.Length; i++)
             {
                 if (displays[i].IsActive && displays[i].IsAvailable && displays[i].IsConnected)
@@ -1440,6 +1443,7 @@ namespace EdidTool
 
                             else
                             {
+                                failed = true;
                                 if (cfg.Lang == 0)
                                 {
                                     Sunny.UI.UIMessageBox.ShowError("全部解锁失败", true, true);
@@ -1455,6 +1459,7 @@ namespace EdidTool
                 }
             }
 
+            if (failed) return;
             if (cfg.Lang == 0)
             {
                 Sunny.UI.UIMessageBox.ShowSuccess("全部解锁成功", true, true);
@@ -1529,6 +1534,7 @@ namespace EdidTool
                 return;
             }
 
+            bool failed = false;
             for (int i = 0; i < displays.Length; i++)
             {
                 if (displays[i].IsActive && displays[i].IsAvailable && displays[i].IsConnected)
@@ -1560,6 +1566,7 @@ namespace EdidTool
                                 }
                                 else
                                 {
+                                    failed = true;
                                     if (cfg.Lang == 0)
                                     {
                                         Sunny.UI.UIMessageBox.ShowError("全部锁定失败", true, true);
@@ -1579,6 +1586,7 @@ namespace EdidTool
                 }
             }
 
+            if (failed) return;
             if (cfg.Lang == 0)
             {
                 Sunny.UI.UIMessageBox.ShowSuccess("全部锁定成功", true, true);

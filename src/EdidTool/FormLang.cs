@@ -95,14 +95,17 @@ namespace EdidTool
         private void FormLang_Load(object sender, EventArgs e)
         {
             // Lang 0 maps to LCID 2052 (Chinese, PRC), and any other value, including unexpected
-            // ones, maps to 1033 (English, US).
+            // ones, maps to 1033 (English, US); the matching radio button starts checked, so OK
+            // without a click keeps the saved choice.
             if (cfg.Lang == 0)
             {
                 this.Select_lang(2052);
+                this.radioButton1.Checked = true;
             }
             else
             {
                 this.Select_lang(1033);
+                this.radioButton2.Checked = true;
             }
         }
     }

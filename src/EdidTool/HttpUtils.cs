@@ -32,7 +32,7 @@ namespace EdidTool
                 HttpWebRequest request = (HttpWebRequest)WebRequest.Create(destinationUrl);
 
                 // 将请求xml数据字符串转换成byte流
-                byte[] bs = Encoding.ASCII.GetBytes(requestXml);
+                byte[] bs = Encoding.UTF8.GetBytes(requestXml);
 
                 // 设置request的属性
                 request.ContentType = "text/xml; encoding='utf-8'";
@@ -45,12 +45,12 @@ namespace EdidTool
                 newStream.Close();
 
                 // 获取服务器返回数据
-                HttpWebResponse response = (HttpWebResponse)request.GetResponse();
+                using HttpWebResponse response = (HttpWebResponse)request.GetResponse();
                 // GetResponse throws for 4xx and 5xx, so those land in the catch; this check only
                 // filters out other non-error statuses.
                 if (response.StatusCode == HttpStatusCode.OK)
                 {
-                    StreamReader myreader = new StreamReader(response.GetResponseStream());
+                    using StreamReader myreader = new StreamReader(response.GetResponseStream());
                     string responseText = myreader.ReadToEnd();
                     return responseText;
                 }
@@ -58,6 +58,7 @@ namespace EdidTool
             }
             catch (Exception ex)
             {
+                LogHelper.Instance.Write("post xml异常：" + ex.Message);
                 return null;
             }
         }
@@ -205,14 +206,14 @@ namespace EdidTool
             request.Timeout = timeout;
             request.ContentType = "text/json";
 
-            byte[] postData = Encoding.ASCII.GetBytes(postDataStr);
+            byte[] postData = Encoding.UTF8.GetBytes(postDataStr);
             byte[] tt = Encoding.Default.GetBytes(postDataStr);
             request.ContentLength = Encoding.UTF8.GetByteCount(postDataStr);
             try
             {
-                Stream myRequestStream = request.GetRequestStream();
-                myRequestStream.Write(postData, 0, postData.Length);
-                Stream myResponseStream = request.GetResponse().GetResponseStream();
+                using (Stream myRequestStream = request.GetRequestStream())
+                    myRequestStream.Write(postData, 0, postData.Length);
+                using Stream myResponseStream = request.GetResponse().GetResponseStream();
                 StreamReader myStreanReader = new StreamReader(myResponseStream, Encoding.GetEncoding("utf-8"));
                 string retString = myStreanReader.ReadToEnd();
                 myStreanReader.Close();
@@ -246,9 +247,9 @@ namespace EdidTool
             request.ContentLength = postData.Length;
             try
             {
-                Stream myRequestStream = request.GetRequestStream();
-                myRequestStream.Write(postData, 0, postData.Length);
-                Stream myResponseStream = request.GetResponse().GetResponseStream();
+                using (Stream myRequestStream = request.GetRequestStream())
+                    myRequestStream.Write(postData, 0, postData.Length);
+                using Stream myResponseStream = request.GetResponse().GetResponseStream();
                 using (MemoryStream memStream = new MemoryStream())
                 {
                     var bRead = -1;
@@ -284,14 +285,14 @@ namespace EdidTool
             request.Timeout = timeout;
             request.ContentType = "text/json";
 
-            byte[] postData = Encoding.ASCII.GetBytes(postDataStr);
+            byte[] postData = Encoding.UTF8.GetBytes(postDataStr);
             byte[] tt = Encoding.Default.GetBytes(postDataStr);
             request.ContentLength = Encoding.UTF8.GetByteCount(postDataStr);
             try
             {
-                Stream myRequestStream = request.GetRequestStream();
-                myRequestStream.Write(postData, 0, postData.Length);
-                Stream myResponseStream = request.GetResponse().GetResponseStream();
+                using (Stream myRequestStream = request.GetRequestStream())
+                    myRequestStream.Write(postData, 0, postData.Length);
+                using Stream myResponseStream = request.GetResponse().GetResponseStream();
                 StreamReader myStreanReader = new StreamReader(myResponseStream, Encoding.GetEncoding("utf-8"));
                 string retString = myStreanReader.ReadToEnd();
                 myStreanReader.Close();

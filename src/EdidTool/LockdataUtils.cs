@@ -61,9 +61,8 @@ namespace EdidTool
             Lockdata readCfg = null;
             try
             {
-                // A file whose content is the JSON literal null yields null here, and a document
-                // without a list property leaves list null, so neither case gets the empty-list
-                // fallback.
+                // An empty file or the JSON literal null yields null here, and a document without a
+                // list property leaves list null; both get the empty list below.
                 readCfg = (Lockdata)Newtonsoft.Json.JsonConvert.DeserializeObject(content, typeof(Lockdata));
             }
             catch (Exception e1)
@@ -76,6 +75,8 @@ namespace EdidTool
                 };
             }
 
+            readCfg ??= new Lockdata();
+            readCfg.list ??= new List<LoclMonitorItem>();
             return readCfg;
         }
 

@@ -171,12 +171,12 @@ namespace EdidTool
                 };
 
             //写入文字标识（显示名称）。
-            FontFamily family = new FontFamily("宋体");
-            Pen p = new Pen(Color.Black, 2);
-            Pen b = new Pen(Color.FromArgb(0, 0, 0), 1);
+            using FontFamily family = new FontFamily("宋体");
+            using Pen p = new Pen(Color.Black, 2);
+            using Pen b = new Pen(Color.FromArgb(0, 0, 0), 1);
             // Center alignment on both axes makes the text origin (100,60) the middle of the
             // string rather than its top-left corner.
-            StringFormat format = new StringFormat();
+            using StringFormat format = new StringFormat();
             format.Alignment = StringAlignment.Center; // 等同于GDI的DT_CENTER
             format.LineAlignment = StringAlignment.Center; // 等同于GDI的DT_VCENTER
 
@@ -185,34 +185,34 @@ namespace EdidTool
             // directly, as the later branches do.
             if ((int)_lockStatus == (int)LockStatus.Disconnect)
             {
-                Pen myPen = new Pen(Color.FromArgb(0, 0, 0), 4);
+                using Pen myPen = new Pen(Color.FromArgb(0, 0, 0), 4);
                 g.DrawRectangle(myPen, new Rectangle(0, 0, Width, Height));
-                myPen = new Pen(Color.FromArgb(0, 0, 0), 2);
+                myPen.Width = 2;
                 g.DrawLines(myPen, points);
-                myPen = new Pen(Color.FromArgb(0, 0, 0), 2);
+                myPen.Width = 2;
                 g.DrawLines(myPen, p1s);
                 DrawPrettyText(g, Resolution, 22, family, new Point(100, 60), format, Brushes.Black, b);
             }
             else if (_lockStatus == LockStatus.Lock)
             {
-                Pen myPen = new Pen(Color.FromArgb(255, 0, 0), 4);
+                using Pen myPen = new Pen(Color.FromArgb(255, 0, 0), 4);
                 g.DrawRectangle(myPen, new Rectangle(0, 0, Width, Height));
-                System.Drawing.SolidBrush redbrush = new System.Drawing.SolidBrush(System.Drawing.Color.Red);
-                myPen = new Pen(Color.FromArgb(255, 0, 0), 2);
+                using System.Drawing.SolidBrush redbrush = new System.Drawing.SolidBrush(System.Drawing.Color.Red);
+                myPen.Width = 2;
                 g.DrawLines(myPen, points);
                 g.DrawLines(myPen, p1s);
-                b = new Pen(Color.FromArgb(255, 0, 0), 1);
+                b.Color = Color.FromArgb(255, 0, 0);
                 DrawPrettyText(g, Resolution, 22, family, new Point(100, 60), format, Brushes.Red, b);
             }
             else if (_lockStatus == LockStatus.Unlock)
             {
-                Pen myPen = new Pen(Color.FromArgb(0, 255, 0), 4);
+                using Pen myPen = new Pen(Color.FromArgb(0, 255, 0), 4);
                 g.DrawRectangle(myPen, new Rectangle(0, 0, Width, Height));
-                Brush pen = new SolidBrush(Color.FromArgb(0, 255, 0));
-                myPen = new Pen(Color.FromArgb(0, 255, 0), 2);
+                using Brush pen = new SolidBrush(Color.FromArgb(0, 255, 0));
+                myPen.Width = 2;
                 g.DrawLines(myPen, points);
                 g.DrawLines(myPen, p1s);
-                b = new Pen(Color.FromArgb(0, 255, 0), 1);
+                b.Color = Color.FromArgb(0, 255, 0);
                 DrawPrettyText(g, Resolution, 22, family, new Point(100, 60), format, pen, b);
             }
 
@@ -224,7 +224,7 @@ namespace EdidTool
         /// </summary>
         public void DrawPrettyText(System.Drawing.Graphics graphics, string text, float size, FontFamily family, Point origin, StringFormat format, Brush fill, Pen outline)
         {
-            System.Drawing.Drawing2D.GraphicsPath path = new System.Drawing.Drawing2D.GraphicsPath();
+            using System.Drawing.Drawing2D.GraphicsPath path = new System.Drawing.Drawing2D.GraphicsPath();
             path.AddString(text, family, (int)System.Drawing.FontStyle.Regular, size, origin, format);
             graphics.FillPath(fill, path);
             graphics.DrawPath(outline, path);

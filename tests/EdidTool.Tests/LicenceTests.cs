@@ -142,5 +142,37 @@ namespace EdidTool.Tests
                 Assert.True(form.IsDisposed);
             });
         }
+
+        [Fact]
+        public void Online_verification_and_the_other_posts_send_chinese_text_as_utf8()
+        {
+            new Sandbox();
+            var free = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            free.Start();
+            string url = "http://localhost:" + ((System.Net.IPEndPoint)free.LocalEndpoint).Port + "/";
+            free.Stop();
+            var received = new List<string>();
+            using (var server = new System.Net.HttpListener())
+            {
+                server.Prefixes.Add(url);
+                server.Start();
+                Task serving = Task.Run(() =>
+                {
+                    for (int i = 0; i < 3; i++)
+                    {
+                        var context = server.GetContext();
+                        using (var reader = new StreamReader(context.Request.InputStream, System.Text.Encoding.UTF8)) received.Add(reader.ReadToEnd());
+                        byte[] reply = System.Text.Encoding.UTF8.GetBytes("好");
+                        context.Response.OutputStream.Write(reply, 0, reply.Length);
+                        context.Response.Close();
+                    }
+                });
+                Assert.Equal("好", HttpUtils.HttpsPost(url, "{\"card\":\"中文\"}", 5000));
+                Assert.Equal("好", HttpUtils.HttpPost(url, "{\"card\":\"中文\"}", 5000));
+                Assert.Equal("好", HttpUtils.postXMLData(url, "<card>中文</card>"));
+                Assert.True(serving.Wait(5000));
+            }
+            Assert.Equal(new[] { "{\"card\":\"中文\"}", "{\"card\":\"中文\"}", "<card>中文</card>" }, received);
+        }
     }
 }

@@ -67,8 +67,10 @@ namespace EdidTool.Tests
                 Assert.Equal(new[] { "NVIDIA RTX A4000", "NVIDIA RTX A2000" }, combo.Items.Cast<string>());
                 Assert.Equal(Screen.AllScreens[0].DeviceName, slots[0].Screen.DeviceName);
                 Assert.Equal("未连接", slots[1].Resolution);
+                disport first = slots[0];
 
                 combo.SelectedIndex = 1;
+                Assert.True(first.IsDisposed);
                 Assert.Equal(Screen.AllScreens[1].DeviceName, slots[0].Screen.DeviceName);
                 Assert.Equal(LockStatus.Unlock, slots[0].LockStatus);
                 Assert.Equal("未连接", slots[1].Resolution);

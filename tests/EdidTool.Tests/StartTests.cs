@@ -52,17 +52,17 @@ namespace EdidTool.Tests
             return true;
         };
 
-        private static Func<Form, bool> Language(string button, bool english, List<string> titles) => f =>
+        private static Func<Form, bool> Language(string button, bool? english, List<string> titles) => f =>
         {
             if (!(f is FormLang)) return false;
             titles.Add(f.Text);
-            Gui.Find<RadioButton>(f, english ? "radioButton2" : "radioButton1").Checked = true;
+            if (english != null) Gui.Find<RadioButton>(f, english == true ? "radioButton2" : "radioButton1").Checked = true;
             Gui.Find<UISymbolButton>(f, button).PerformClick();
             return true;
         };
 
         [Fact]
-        public void Language_needs_the_password_then_english_is_saved_and_cancel_saves_nothing()
+        public void Language_needs_the_password_ok_keeps_the_saved_choice_english_is_saved_and_cancel_saves_nothing()
         {
             Gui.Run(() =>
             {
@@ -70,6 +70,12 @@ namespace EdidTool.Tests
                 Form1 form = Gui.Start();
                 Panel lang = Gui.Get<Panel>(form, "panel_lang");
                 var titles = new List<string>();
+                using (var dialogs = new Dialogs(form, Password("PASSWORD_PLACEHOLDER"), Language("uiSymbolButton1", null, titles)))
+                {
+                    Gui.Raise(lang, "OnClick");
+                    dialogs.Settle();
+                }
+                Assert.Equal(0, CfgFileSettinsUtils.getCfg().Lang);
                 using (var dialogs = new Dialogs(form, Password("PASSWORD_PLACEHOLDER"), Language("uiSymbolButton1", true, titles)))
                 {
                     Gui.Raise(lang, "OnClick");
@@ -86,7 +92,7 @@ namespace EdidTool.Tests
                 }
                 Assert.Equal(1, CfgFileSettinsUtils.getCfg().Lang);
                 Assert.Equal("All Lock", Gui.Get<UIButton>(form, "alllock_btn").Text);
-                Assert.Equal(new[] { "语言", "Language" }, titles);
+                Assert.Equal(new[] { "语言", "语言", "Language" }, titles);
                 form.Close();
             });
         }
