@@ -17,7 +17,7 @@ namespace EdidTool
 
         private System.Windows.Forms.Panel panel5;
 
-        private System.Windows.Forms.Panel max_btn;
+        private System.Windows.Forms.Panel close_btn;
 
         private System.Windows.Forms.Panel min_btn;
 
@@ -75,7 +75,7 @@ namespace EdidTool
             this.pictureBox1 = new System.Windows.Forms.PictureBox();
             this.panel_lang = new System.Windows.Forms.Panel();
             this.min_btn = new System.Windows.Forms.Panel();
-            this.max_btn = new System.Windows.Forms.Panel();
+            this.close_btn = new System.Windows.Forms.Panel();
             this.panel1.SuspendLayout();
             this.panel5.SuspendLayout();
             this.panel6.SuspendLayout();
@@ -209,7 +209,7 @@ namespace EdidTool
             this.panel_move.Controls.Add(this.pictureBox1);
             this.panel_move.Controls.Add(this.panel_lang);
             this.panel_move.Controls.Add(this.min_btn);
-            this.panel_move.Controls.Add(this.max_btn);
+            this.panel_move.Controls.Add(this.close_btn);
             this.panel_move.Dock = System.Windows.Forms.DockStyle.Top;
             this.panel_move.Location = new System.Drawing.Point(0, 0);
             this.panel_move.Margin = new System.Windows.Forms.Padding(4);
@@ -254,19 +254,19 @@ namespace EdidTool
             this.min_btn.MouseDown += new System.Windows.Forms.MouseEventHandler(this.min_btn_MouseDown);
             this.min_btn.MouseUp += new System.Windows.Forms.MouseEventHandler(this.min_btn_MouseUp);
             // 
-            // max_btn
+            // close_btn
             // 
-            this.max_btn.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.max_btn.BackgroundImage = global::EdidTool.Properties.Resources.关闭_未选中;
-            this.max_btn.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Stretch;
-            this.max_btn.Location = new System.Drawing.Point(1581, 0);
-            this.max_btn.Margin = new System.Windows.Forms.Padding(4);
-            this.max_btn.Name = "max_btn";
-            this.max_btn.Size = new System.Drawing.Size(41, 25);
-            this.max_btn.TabIndex = 1;
-            this.max_btn.Click += new System.EventHandler(this.max_btn_Click);
-            this.max_btn.MouseDown += new System.Windows.Forms.MouseEventHandler(this.max_btn_MouseDown);
-            this.max_btn.MouseUp += new System.Windows.Forms.MouseEventHandler(this.max_btn_MouseUp);
+            this.close_btn.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.close_btn.BackgroundImage = global::EdidTool.Properties.Resources.关闭_未选中;
+            this.close_btn.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Stretch;
+            this.close_btn.Location = new System.Drawing.Point(1581, 0);
+            this.close_btn.Margin = new System.Windows.Forms.Padding(4);
+            this.close_btn.Name = "close_btn";
+            this.close_btn.Size = new System.Drawing.Size(41, 25);
+            this.close_btn.TabIndex = 1;
+            this.close_btn.Click += new System.EventHandler(this.close_btn_Click);
+            this.close_btn.MouseDown += new System.Windows.Forms.MouseEventHandler(this.close_btn_MouseDown);
+            this.close_btn.MouseUp += new System.Windows.Forms.MouseEventHandler(this.close_btn_MouseUp);
             // 
             // Form1
             // 

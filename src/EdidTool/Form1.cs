@@ -1776,10 +1776,8 @@ namespace EdidTool
 
         }
 
-        private void max_btn_Click(object? sender, EventArgs e)
+        private void close_btn_Click(object? sender, EventArgs e)
         {
-            // Despite its name this button closes the form; the designer gives it the close
-            // images.
             this.Close();
         }
 
@@ -1788,10 +1786,10 @@ namespace EdidTool
             this.WindowState = FormWindowState.Minimized;
         }
 
-        private void max_btn_MouseDown(object? sender, MouseEventArgs e)
+        private void close_btn_MouseDown(object? sender, MouseEventArgs e)
         {
             // The pressed image is shown during MouseDown and swapped back on MouseUp.
-            max_btn.BackgroundImage = EdidTool.Properties.Resources.关闭_选中;
+            close_btn.BackgroundImage = EdidTool.Properties.Resources.关闭_选中;
         }
 
         private void min_btn_MouseDown(object? sender, MouseEventArgs e)
@@ -1804,9 +1802,9 @@ namespace EdidTool
             min_btn.BackgroundImage = EdidTool.Properties.Resources.最小化_未选中;
         }
 
-        private void max_btn_MouseUp(object? sender, MouseEventArgs e)
+        private void close_btn_MouseUp(object? sender, MouseEventArgs e)
         {
-            max_btn.BackgroundImage = EdidTool.Properties.Resources.关闭_未选中;
+            close_btn.BackgroundImage = EdidTool.Properties.Resources.关闭_未选中;
         }
 
         private void panel_lang_select_Click(object? sender, EventArgs e)

@@ -41,7 +41,7 @@ namespace EdidTool.Tests
             {
                 new Sandbox();
                 Form1 form = Gui.Start();
-                Panel close = Gui.Get<Panel>(form, "max_btn");
+                Panel close = Gui.Get<Panel>(form, "close_btn");
                 Panel min = Gui.Get<Panel>(form, "min_btn");
                 Panel title = Gui.Get<Panel>(form, "panel_move");
                 var mouse = new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0);
