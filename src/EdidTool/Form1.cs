@@ -77,7 +77,7 @@ namespace EdidTool
         private bool dragging;
         private Point dragCursorPoint;
         private Point dragFormPoint;
-        private BackgroundWorker freshbackgroudWorker;
+        private BackgroundWorker freshBackgroundWorker;
         private Banner banner;
         private System.Windows.Forms.Timer trialHeartbeatTimer;
         private Label labelTrialCountdown;
@@ -86,7 +86,7 @@ namespace EdidTool
         /// Number of slot controls update builds, laid out as two rows of half this number; 8 gives
         /// two rows of four.
         /// </summary>
-        private int dispay_count = 8;
+        private int display_count = 8;
         /// <summary>
         /// Full path of an executable in the Banner folder beside the application, built from
         /// Application.StartupPath when the form is constructed.
@@ -410,7 +410,7 @@ namespace EdidTool
             banner.Dock = DockStyle.Fill;
             banner.Show();
 
-            dispay_count = 8;
+            display_count = 8;
             LogHelper.Instance.Write("...2");
             // A failure to initialise or enumerate only logs and leaves gpus null, in which case
             // search returns at once and the slots keep the state update gave them.
@@ -460,13 +460,13 @@ namespace EdidTool
             LogHelper.Instance.Write("...3");
             // Second worker, which rebuilds the slot grid every 30 s; its loop tests the status
             // poller's CancellationPending and is_cancel, both set in Form1_FormClosed.
-            freshbackgroudWorker = new BackgroundWorker();
+            freshBackgroundWorker = new BackgroundWorker();
             // 设置工作脱机线程能报送进度
-            freshbackgroudWorker.WorkerReportsProgress = true;
+            freshBackgroundWorker.WorkerReportsProgress = true;
             // 设置工作线程能被撤销
-            freshbackgroudWorker.WorkerSupportsCancellation = true;
-            freshbackgroudWorker.DoWork += FreshbackgroudWorker_DoWork;
-            freshbackgroudWorker.RunWorkerAsync();
+            freshBackgroundWorker.WorkerSupportsCancellation = true;
+            freshBackgroundWorker.DoWork += FreshBackgroundWorker_DoWork;
+            freshBackgroundWorker.RunWorkerAsync();
             LogHelper.Instance.Write("...4");
             
             // 初始化试用期倒计时显示
@@ -879,7 +879,7 @@ namespace EdidTool
         /// exception from the marshalled call, including one raised once the form is gone, is
         /// ignored and the loop goes on.
         /// </summary>
-        private void FreshbackgroudWorker_DoWork(object? sender, DoWorkEventArgs e)
+        private void FreshBackgroundWorker_DoWork(object? sender, DoWorkEventArgs e)
         {
             while (!backgroundWorker.CancellationPending && !is_cancel)
             {
@@ -982,7 +982,7 @@ namespace EdidTool
         }
         /// <summary>
         /// Rebuilds everything from scratch: disposes the old slots, clears panel7 and the list,
-        /// creates dispay_count new slots in two rows, wires their buttons with the slot's list
+        /// creates display_count new slots in two rows, wires their buttons with the slot's list
         /// index in Tag, applies the language, re-places the all-screen buttons and finally calls
         /// search to fill the slots.
         /// Any slot state that search doesn't re-read is lost on every call.
@@ -997,8 +997,8 @@ namespace EdidTool
             userControlsList.Clear();
             for (int j = 0; j < 2; j++)
             {
-                // Half of dispay_count per row; with 8 that is four per row.
-                for (int i = 0; i < dispay_count / 2; i++)
+                // Half of display_count per row; with 8 that is four per row.
+                for (int i = 0; i < display_count / 2; i++)
                 {
                     disport port = new disport();
 
@@ -1025,9 +1025,9 @@ namespace EdidTool
                     this.panel7.Controls.Add(port);
                     userControlsList.Add(port);
 
-                    // Leaves the inner loop once dispay_count slots exist; with an even count this
+                    // Leaves the inner loop once display_count slots exist; with an even count this
                     // coincides with the end of the second row.
-                    if (userControlsList.Count == dispay_count)
+                    if (userControlsList.Count == display_count)
                     {
                         break;
                     }
@@ -1261,17 +1261,17 @@ namespace EdidTool
             Sunny.UI.UIButton btn = (Sunny.UI.UIButton)sender;
 
             disport now_disport = userControlsList[(int)btn.Tag];
-            Point screenfalg;
+            Point screenCentre;
             
             // 使用disport中保存的Screen对象（如果有），否则重新匹配
             if (now_disport.Screen != null)
             {
                 var screenToCheck = now_disport.Screen;
-                screenfalg = new Point(
+                screenCentre = new Point(
                     screenToCheck.Bounds.Left + screenToCheck.Bounds.Width / 2,
                     screenToCheck.Bounds.Top + screenToCheck.Bounds.Height / 2
                 );
-                LogHelper.Instance.Write($"检测按钮点击 - 屏幕索引: {btn.Tag}, 屏幕位置: ({screenToCheck.Bounds.Left}, {screenToCheck.Bounds.Top}), 显示位置: ({screenfalg.X}, {screenfalg.Y})");
+                LogHelper.Instance.Write($"检测按钮点击 - 屏幕索引: {btn.Tag}, 屏幕位置: ({screenToCheck.Bounds.Left}, {screenToCheck.Bounds.Top}), 显示位置: ({screenCentre.X}, {screenCentre.Y})");
             }
             else
             {
@@ -1305,37 +1305,37 @@ namespace EdidTool
                     
                     if (matchedScreen != null)
                     {
-                        screenfalg = new Point(
+                        screenCentre = new Point(
                             matchedScreen.Bounds.Left + matchedScreen.Bounds.Width / 2,
                             matchedScreen.Bounds.Top + matchedScreen.Bounds.Height / 2
                         );
-                        LogHelper.Instance.Write($"检测按钮点击 - 通过DisplayId匹配屏幕, 显示位置: ({screenfalg.X}, {screenfalg.Y})");
+                        LogHelper.Instance.Write($"检测按钮点击 - 通过DisplayId匹配屏幕, 显示位置: ({screenCentre.X}, {screenCentre.Y})");
                     }
                     else if ((int)btn.Tag < allScreens.Length)
                     {
                         // 备选方案：使用索引匹配
-                        screenfalg = new Point(
+                        screenCentre = new Point(
                             allScreens[(int)btn.Tag].Bounds.Left + allScreens[(int)btn.Tag].Bounds.Width / 2,
                             allScreens[(int)btn.Tag].Bounds.Top + allScreens[(int)btn.Tag].Bounds.Height / 2
                         );
-                        LogHelper.Instance.Write($"检测按钮点击 - 使用索引匹配屏幕 {(int)btn.Tag}, 显示位置: ({screenfalg.X}, {screenfalg.Y})");
+                        LogHelper.Instance.Write($"检测按钮点击 - 使用索引匹配屏幕 {(int)btn.Tag}, 显示位置: ({screenCentre.X}, {screenCentre.Y})");
                     }
                     else
                     {
-                        screenfalg = new Point(
+                        screenCentre = new Point(
                             Screen.PrimaryScreen.Bounds.Left + Screen.PrimaryScreen.Bounds.Width / 2,
                             Screen.PrimaryScreen.Bounds.Top + Screen.PrimaryScreen.Bounds.Height / 2
                         );
-                        LogHelper.Instance.Write($"检测按钮点击 - 使用主屏幕, 显示位置: ({screenfalg.X}, {screenfalg.Y})");
+                        LogHelper.Instance.Write($"检测按钮点击 - 使用主屏幕, 显示位置: ({screenCentre.X}, {screenCentre.Y})");
                     }
                 }
                 else
                 {
-                    screenfalg = new Point(
+                    screenCentre = new Point(
                         Screen.PrimaryScreen.Bounds.Left + Screen.PrimaryScreen.Bounds.Width / 2,
                         Screen.PrimaryScreen.Bounds.Top + Screen.PrimaryScreen.Bounds.Height / 2
                     );
-                    LogHelper.Instance.Write($"检测按钮点击 - 默认使用主屏幕, 显示位置: ({screenfalg.X}, {screenfalg.Y})");
+                    LogHelper.Instance.Write($"检测按钮点击 - 默认使用主屏幕, 显示位置: ({screenCentre.X}, {screenCentre.Y})");
                 }
             }
 
@@ -1347,7 +1347,7 @@ namespace EdidTool
                 // created for slots of type 0 or 1, so a slot search never filled does nothing.
                 string tag = (Int32.Parse(btn.Tag.ToString()) + 1).ToString();
                 string resolution = now_disport.Resolution!;
-                MonitorInfo monitorInfo = new MonitorInfo(tag, resolution, screenfalg, cfg);
+                MonitorInfo monitorInfo = new MonitorInfo(tag, resolution, screenCentre, cfg);
                 monitorInfo.StartThread();
             }
         }
@@ -1359,17 +1359,17 @@ namespace EdidTool
         /// </summary>
         private void Allunlock_btn_Click(object? sender, EventArgs e)
         {
-            bool havaNvdiView = false;
+            bool haveNvidiaScreen = false;
             for (int j = 0; j < userControlsList.Count; j++)
             {
                 if (userControlsList[j].ScreenType == 0)
                 {
-                    havaNvdiView = true;
+                    haveNvidiaScreen = true;
                     break;
                 }
             }
 
-            if (!havaNvdiView)
+            if (!haveNvidiaScreen)
             {
                 if (cfg.Lang == 0)
                 {
@@ -1480,17 +1480,17 @@ namespace EdidTool
         /// </summary>
         private void Alllock_btn_Click(object? sender, EventArgs e)
         {
-            bool havaNvdiView = false;
+            bool haveNvidiaScreen = false;
             for (int j = 0; j < userControlsList.Count; j++)
             {
                 if (userControlsList[j].ScreenType == 0)
                 {
-                    havaNvdiView = true;
+                    haveNvidiaScreen = true;
                     break;
                 }
             }
 
-            if (!havaNvdiView)
+            if (!haveNvidiaScreen)
             {
                 if (cfg.Lang == 0)
                 {
