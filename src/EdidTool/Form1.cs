@@ -256,7 +256,7 @@ namespace EdidTool
         {
             is_cancel = true;
             backgroundWorker?.CancelAsync();
-            backgroundWorker?.CancelAsync();
+            freshBackgroundWorker?.CancelAsync();
 
             if (trialHeartbeatTimer != null)
             {
