@@ -163,7 +163,7 @@ namespace EdidTool
             // Three joined segments, from (80,25) up to (80,21), across to (123,21) and down to
             // (123,25), form a bar inside the header shape defined above. That shape's lower-left
             // corner is cut from (79.5,35) to (70,26.5).
-            Point[] p1s = new Point[]{
+            Point[] barPoints = new Point[]{
                     new Point(80, 25),
                     new Point(80, 21),
                     new Point(123, 21),
@@ -172,8 +172,7 @@ namespace EdidTool
 
             //写入文字标识（显示名称）。
             using FontFamily family = new FontFamily("宋体");
-            using Pen p = new Pen(Color.Black, 2);
-            using Pen b = new Pen(Color.FromArgb(0, 0, 0), 1);
+            using Pen outline = new Pen(Color.FromArgb(0, 0, 0), 1);
             // Center alignment on both axes makes the text origin (100,60) the middle of the
             // string rather than its top-left corner.
             using StringFormat format = new StringFormat();
@@ -181,39 +180,35 @@ namespace EdidTool
             format.LineAlignment = StringAlignment.Center; // 等同于GDI的DT_VCENTER
 
                      
-            // Compared as integers, which gives the same result as comparing the enum values
-            // directly, as the later branches do.
-            if ((int)_lockStatus == (int)LockStatus.Disconnect)
+            if (_lockStatus == LockStatus.Disconnect)
             {
                 using Pen myPen = new Pen(Color.FromArgb(0, 0, 0), 4);
                 g.DrawRectangle(myPen, new Rectangle(0, 0, Width, Height));
                 myPen.Width = 2;
                 g.DrawLines(myPen, points);
-                myPen.Width = 2;
-                g.DrawLines(myPen, p1s);
-                DrawPrettyText(g, Resolution, 22, family, new Point(100, 60), format, Brushes.Black, b);
+                g.DrawLines(myPen, barPoints);
+                DrawPrettyText(g, Resolution, 22, family, new Point(100, 60), format, Brushes.Black, outline);
             }
             else if (_lockStatus == LockStatus.Lock)
             {
                 using Pen myPen = new Pen(Color.FromArgb(255, 0, 0), 4);
                 g.DrawRectangle(myPen, new Rectangle(0, 0, Width, Height));
-                using System.Drawing.SolidBrush redbrush = new System.Drawing.SolidBrush(System.Drawing.Color.Red);
                 myPen.Width = 2;
                 g.DrawLines(myPen, points);
-                g.DrawLines(myPen, p1s);
-                b.Color = Color.FromArgb(255, 0, 0);
-                DrawPrettyText(g, Resolution, 22, family, new Point(100, 60), format, Brushes.Red, b);
+                g.DrawLines(myPen, barPoints);
+                outline.Color = Color.FromArgb(255, 0, 0);
+                DrawPrettyText(g, Resolution, 22, family, new Point(100, 60), format, Brushes.Red, outline);
             }
             else if (_lockStatus == LockStatus.Unlock)
             {
                 using Pen myPen = new Pen(Color.FromArgb(0, 255, 0), 4);
                 g.DrawRectangle(myPen, new Rectangle(0, 0, Width, Height));
-                using Brush pen = new SolidBrush(Color.FromArgb(0, 255, 0));
+                using Brush greenbrush = new SolidBrush(Color.FromArgb(0, 255, 0));
                 myPen.Width = 2;
                 g.DrawLines(myPen, points);
-                g.DrawLines(myPen, p1s);
-                b.Color = Color.FromArgb(0, 255, 0);
-                DrawPrettyText(g, Resolution, 22, family, new Point(100, 60), format, pen, b);
+                g.DrawLines(myPen, barPoints);
+                outline.Color = Color.FromArgb(0, 255, 0);
+                DrawPrettyText(g, Resolution, 22, family, new Point(100, 60), format, greenbrush, outline);
             }
 
         }
