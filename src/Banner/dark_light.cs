@@ -72,26 +72,21 @@ namespace Banner
             Graphics g = e.Graphics;
             g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
 
-            var w = this.Width / 2;
-            var h = this.Height / 2;
-
-            using var roundrect = new GraphicsPath();
-
             if (isEnter)
             {
-                var rectangle2 = new Rectangle(0, 0, 10, 5);
-                using var pen_gray = new Pen(Color.White, 1);
-                g.DrawRectangle(pen_gray, rectangle2);
-                using var olidbrush = new System.Drawing.SolidBrush(Color.White);
-                g.FillRectangle(olidbrush, rectangle2);
+                var rectangle = new Rectangle(0, 0, 10, 5);
+                using var pen = new Pen(Color.White, 1);
+                g.DrawRectangle(pen, rectangle);
+                using var brush = new System.Drawing.SolidBrush(Color.White);
+                g.FillRectangle(brush, rectangle);
             }
             else
             {
-                var rectangle2 = new Rectangle(0, 0, 10, 5);
-                using var pen_gray = new Pen(Color.Gray, 1);
-                g.DrawRectangle(pen_gray, rectangle2);
-                using var olidbrush = new System.Drawing.SolidBrush(Color.Gray);
-                g.FillRectangle(olidbrush, rectangle2);
+                var rectangle = new Rectangle(0, 0, 10, 5);
+                using var pen = new Pen(Color.Gray, 1);
+                g.DrawRectangle(pen, rectangle);
+                using var brush = new System.Drawing.SolidBrush(Color.Gray);
+                g.FillRectangle(brush, rectangle);
             }
 
 
