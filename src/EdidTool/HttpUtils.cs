@@ -79,7 +79,6 @@ namespace EdidTool
             // unless a response arrives, even an error one.
             Status = "OK";
             GC.Collect();
-            string RealUrl = Url;
 
             // These are static settings: the connection limit and, for https, the certificate
             // callback replace any earlier values for the whole process, not just this request.
@@ -89,7 +88,7 @@ namespace EdidTool
                 ServicePointManager.ServerCertificateValidationCallback = new RemoteCertificateValidationCallback(CheckValidationResult);
             }
 
-            HttpWebRequest post_request = (HttpWebRequest)WebRequest.Create(RealUrl);
+            HttpWebRequest post_request = (HttpWebRequest)WebRequest.Create(Url);
             post_request.Method = "POST";
             // A timeout of 0 keeps the HttpWebRequest default of 100 seconds rather than meaning
             // no limit.
@@ -118,11 +117,9 @@ namespace EdidTool
                 }
             }
 
-            var para = SendData;
-
             // ContentLength is the UTF-8 byte count, matching the payload written below; for
             // example, a 3-character Chinese string gives 9 bytes.
-            byte[] payload = System.Text.Encoding.UTF8.GetBytes(para);
+            byte[] payload = System.Text.Encoding.UTF8.GetBytes(SendData);
             post_request.ContentLength = payload.Length;
 
             if (Url.StartsWith("https", StringComparison.OrdinalIgnoreCase))//判断是否https请求
@@ -207,16 +204,15 @@ namespace EdidTool
             request.ContentType = "text/json";
 
             byte[] postData = Encoding.UTF8.GetBytes(postDataStr);
-            byte[] tt = Encoding.Default.GetBytes(postDataStr);
             request.ContentLength = Encoding.UTF8.GetByteCount(postDataStr);
             try
             {
                 using (Stream myRequestStream = request.GetRequestStream())
                     myRequestStream.Write(postData, 0, postData.Length);
                 using Stream myResponseStream = request.GetResponse().GetResponseStream();
-                StreamReader myStreanReader = new StreamReader(myResponseStream, Encoding.GetEncoding("utf-8"));
-                string retString = myStreanReader.ReadToEnd();
-                myStreanReader.Close();
+                StreamReader myStreamReader = new StreamReader(myResponseStream, Encoding.GetEncoding("utf-8"));
+                string retString = myStreamReader.ReadToEnd();
+                myStreamReader.Close();
                 myResponseStream.Close();
                 return retString;
             }
@@ -231,19 +227,17 @@ namespace EdidTool
         /// Binary variant: posts raw bytes as text/plain with keep-alive off and returns the full
         /// reply as a byte array, or null after logging any failure.
         /// </summary>
-        public static byte[] HttpPost(string url, byte[] postDataStr, int timeout)
+        public static byte[] HttpPost(string url, byte[] postData, int timeout)
         {
             byte[] ret = null;
-            string uri = url;
             // Process-wide setting: requests no longer wait for a 100-Continue reply before
             // sending the body.
             ServicePointManager.Expect100Continue = false;
-            WebRequest request = WebRequest.Create(uri);
+            WebRequest request = WebRequest.Create(url);
             request.Method = "POST";
             request.Timeout = timeout;
             request.ContentType = "text/plain; charset=utf-8";
             ((HttpWebRequest)request).KeepAlive = false;
-            byte[] postData = postDataStr;
             request.ContentLength = postData.Length;
             try
             {
