@@ -211,7 +211,7 @@ namespace EdidTool
 
         }
 
-        private void darkLigth_MouseLeave(object sender, EventArgs e)
+        private void darkLight_MouseLeave(object sender, EventArgs e)
         {
 
         }
