@@ -1345,7 +1345,7 @@ namespace EdidTool
             {
                 // The popup label is the slot index plus one, so slot 0 shows "1". A popup is only
                 // created for slots of type 0 or 1, so a slot search never filled does nothing.
-                string tag = (Int32.Parse(btn.Tag.ToString()) + 1).ToString();
+                string tag = ((int)btn.Tag + 1).ToString();
                 string resolution = now_disport.Resolution!;
                 MonitorInfo monitorInfo = new MonitorInfo(tag, resolution, screenCentre, cfg);
                 monitorInfo.StartThread();
@@ -1815,11 +1815,11 @@ namespace EdidTool
             formPwd.ShowDialog();
             if (formPwd.is_ok)
             {
-                int send_work = cfg.Lang;
+                int oldLang = cfg.Lang;
                 FormLang formLang = new FormLang(cfg);
                 formLang.ShowDialog();
 
-                if (send_work != cfg.Lang)
+                if (oldLang != cfg.Lang)
                 {
                     //切换语言了
                     select_lang();
