@@ -8,7 +8,6 @@ using System;
 using System.Windows.Forms;
 using System.ComponentModel;
 using System.Drawing;
-using System.Drawing.Drawing2D;
 
 
 namespace Banner
